@@ -33,9 +33,9 @@ namespace SudokuSolver
             // here are visible to the column pass that follows.
             for (int row = 0; row < 9; row++)
             {
-                // Candidates are compared as strings of val, so val runs 0 to 8 and must match how
-                // the candidate lists store their digits.
-                for (int val = 0; val < 9; val++)
+                // Candidates are compared as strings of val, so val runs 1 to 9 as the candidate
+                // lists store their digits.
+                for (int val = 1; val <= 9; val++)
                 {
                     // check each row for occurences of candidate value in row
                     int occurences = CountOccurencesInRow(val, row);
@@ -170,7 +170,7 @@ namespace SudokuSolver
             // Column pass. It mirrors the row pass, with rows and columns swapped.
             for (int col = 0; col < 9; col++)
             {
-                for (int val = 0; val < 9; val++)
+                for (int val = 1; val <= 9; val++)
                 {
                     // check each column for occurences of candidate value in column
                     int occurences = CountOccurencesInCol(val, col);

@@ -23,7 +23,7 @@ namespace SudokuSolver
         public MainGrid()
         {
             Text = "Sudoku Solver";
-            ClientSize = new Size(560, 480);
+            ClientSize = new Size(620, 480);
             cells = new TextBox[9, 9];
             candidateLabels = new Label[9, 9];
 
@@ -32,11 +32,11 @@ namespace SudokuSolver
                 for (int col = 0; col < 9; col++)
                 {
                     // every third row and column leaves a gap, so the 3x3 boxes stand apart
-                    int left = 10 + col * 44 + (col / 3) * 8;
+                    int left = 10 + col * 50 + (col / 3) * 8;
                     int top = 10 + row * 50 + (row / 3) * 8;
 
                     cells[row, col] = new TextBox();
-                    cells[row, col].SetBounds(left, top, 40, 26);
+                    cells[row, col].SetBounds(left, top, 46, 26);
                     cells[row, col].Font = new Font(FontFamily.GenericSansSerif, 12);
                     cells[row, col].TextAlign = HorizontalAlignment.Center;
                     cells[row, col].MaxLength = 1;
@@ -44,7 +44,7 @@ namespace SudokuSolver
                     Controls.Add(cells[row, col]);
 
                     candidateLabels[row, col] = new Label();
-                    candidateLabels[row, col].SetBounds(left - 2, top + 27, 44, 20);
+                    candidateLabels[row, col].SetBounds(left - 2, top + 27, 50, 20);
                     candidateLabels[row, col].Font = new Font(FontFamily.GenericSansSerif, 6);
                     Controls.Add(candidateLabels[row, col]);
                 }
@@ -52,14 +52,14 @@ namespace SudokuSolver
 
             gameDatePicker = new DateTimePicker();
             gameDatePicker.Format = DateTimePickerFormat.Short;
-            gameDatePicker.SetBounds(430, 10, 120, 24);
+            gameDatePicker.SetBounds(490, 10, 120, 24);
             Controls.Add(gameDatePicker);
 
             gameLevelList = new ComboBox();
             gameLevelList.DropDownStyle = ComboBoxStyle.DropDownList;
             gameLevelList.Items.AddRange(new object[] { "Easy", "Medium", "Hard" });
             gameLevelList.SelectedIndex = 0;
-            gameLevelList.SetBounds(430, 44, 120, 24);
+            gameLevelList.SetBounds(490, 44, 120, 24);
             Controls.Add(gameLevelList);
 
             solver = new AdvancedSolver(this);
@@ -126,7 +126,7 @@ namespace SudokuSolver
         {
             Button button = new Button();
             button.Text = text;
-            button.SetBounds(430, top, 120, 28);
+            button.SetBounds(490, top, 120, 28);
             Controls.Add(button);
             return button;
         }

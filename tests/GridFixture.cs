@@ -25,10 +25,7 @@ namespace SudokuSolver.Tests
 
         public GridFixture()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             server = Process.Start(new ProcessStartInfo("python3", "\"" + StandIn + "\" " + port) { UseShellExecute = false });
             for (int tries = 0; ; tries++)
             {
@@ -63,6 +60,18 @@ namespace SudokuSolver.Tests
         {
             Grid.Invoke((Action)Grid.Close);
             server.Kill();
+        }
+
+        /// <summary>
+        /// A port on this machine that nothing listens on.
+        /// </summary>
+        public static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public void Run(Action action)

@@ -93,11 +93,7 @@ namespace SudokuSolver.Tests
         public void LoadReportsServerThatDoesNotAnswer()
         {
             IWebProxy proxy = WebRequest.DefaultWebProxy;
-            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + GridFixture.FreePort());
             try
             {
                 SimpleHttpLoader loader = new SimpleHttpLoader(fixture.Grid);

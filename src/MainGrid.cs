@@ -15,8 +15,6 @@ namespace SudokuSolver
         private Label[,] candidateLabels;
         private DateTimePicker gameDatePicker;
         private ComboBox gameLevelList;
-        private Button loadButton;
-        private Button generateButton;
         private ISudokuSolver solver;
         private ISudokuLoader loader;
 
@@ -67,10 +65,10 @@ namespace SudokuSolver
 
             AddButton("Step", 90).Click += delegate { solver.SolveStep(); };
             AddButton("Solve", 125).Click += delegate { solver.Solve(); };
-            loadButton = AddButton("Load", 160);
+            Button loadButton = AddButton("Load", 160);
             loadButton.Click += delegate { loader.LoadGame(); };
             loadButton.Enabled = loader.CanLoad();
-            generateButton = AddButton("Generate", 195);
+            Button generateButton = AddButton("Generate", 195);
             generateButton.Click += delegate { loader.GenerateGame(); };
             generateButton.Enabled = loader.CanGenerate();
             AddButton("Reset", 230).Click += delegate { ResetGrid(); };

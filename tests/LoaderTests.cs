@@ -19,14 +19,16 @@ namespace SudokuSolver.Tests
             this.fixture = fixture;
         }
 
+        private void SelectLevel(string level)
+        {
+            fixture.Run(() => fixture.Grid.Controls.OfType<System.Windows.Forms.ComboBox>().Single().SelectedItem = level);
+        }
+
         private string LoadAfterReset(string level, DateTime date)
         {
             fixture.Click("Reset");
-            fixture.Run(() =>
-            {
-                fixture.Grid.Controls.OfType<System.Windows.Forms.ComboBox>().Single().SelectedItem = level;
-                fixture.Grid.GameDate = date;
-            });
+            SelectLevel(level);
+            fixture.Run(() => fixture.Grid.GameDate = date);
             Assert.Empty(fixture.Click("Load"));
             return fixture.Values();
         }
@@ -70,7 +72,7 @@ namespace SudokuSolver.Tests
             Assert.Equal("9", fixture.Values().Substring(empty, 1));
 
             Assert.Equal(easy, LoadAfterReset("Easy", DateTime.Now));
-            fixture.Run(() => fixture.Grid.Controls.OfType<System.Windows.Forms.ComboBox>().Single().SelectedItem = "Medium");
+            SelectLevel("Medium");
             fixture.Click("Load");
             string medium = fixture.Values();
             Assert.NotEqual(easy, medium);

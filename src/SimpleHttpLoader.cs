@@ -148,6 +148,12 @@ namespace SudokuSolver
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
                 }
+                finally
+                {
+                    // closing the response releases the connection also when reading or parsing fails
+                    if (response != null)
+                        response.Close();
+                }
             }
         }
 

@@ -175,7 +175,7 @@ namespace SudokuSolver
 			}
 			
 			// ---------
-			// unique solution values found: go on check
+			// unique or hidden unique solution values found: go on check
 			// ---------
 			if (uniqueValues.Count > 0)
 				return true;
@@ -262,6 +262,7 @@ namespace SudokuSolver
 						{
 							string val = i.ToString();
 							SetCellSolution(row, j, val);
+							uniqueValues.Add(val);
 							Log2File("INFO: solution candidate "
                                          + val + " occurs once on row "
                                          + (row+1) + " and therefore is solution for row " + (row+1)
@@ -292,6 +293,7 @@ namespace SudokuSolver
 						{
 							string val = i.ToString();
 							SetCellSolution(j, col, val);
+							uniqueValues.Add(val);
 							Log2File("INFO: solution candidate "
                                          + val + " occurs once on column "
                                          + (col+1) + " and therefore is solution for row " + (j+1)
@@ -325,6 +327,7 @@ namespace SudokuSolver
 							{
 								string val = i.ToString();
 								SetCellSolution(row, col, val);
+								uniqueValues.Add(val);
 								Log2File("INFO: solution candidate " + val + " occurs once in one 3x3 box and "
                                               + "therefore is solution for row " + (row+1) + ",column " + (col+1));
 								
@@ -352,7 +355,8 @@ namespace SudokuSolver
 				DoGridSnapshot();
 				alternativeRow = 0;
 				alternativeCol = 0;
-				alternativeIndex = 0;
+				// the next candidate, taken below, is then the first
+				alternativeIndex = -1;
 				for (int i = 0; i < 9; i ++)
 				{
 					for (int j = 0; j < 9; j++)
@@ -365,9 +369,6 @@ namespace SudokuSolver
 							// next candidate of this same cell and never pick a second cell.
 							alternativeCandidates = GetSolutionCandidates(i, j);
 							
-							// set the current candidate to grid
-							SetCellCandidate(i, j, (string)alternativeCandidates[alternativeIndex]);
-							
 							// end loop
 							i = j = 8;
 						}
@@ -375,8 +376,8 @@ namespace SudokuSolver
 				}
 			}
 			
-			// a new guess (snapshot has been taken before)
-			else
+			// a new guess (snapshot has been taken before); a cell without any candidate
+			// leaves the grid unsolvable at once
 			{
 				// take the next candidate
 				alternativeIndex ++;

@@ -64,6 +64,13 @@ namespace SudokuSolver.Tests
                     Assert.Equal(Puzzle[i] == '.' && values[i] != '.', GridFixture.IsColor(fixture.Cell(i / 9, i % 9), 144, 238, 144));
                 }
             });
+
+            // the 1s in rows 2 and 3 and columns 2 and 3 leave the top left cell as the only place
+            // for 1 in its box, while no cell has a single candidate: that is found, not guessed
+            string hidden = "........." + "...1....." + "......1.." + ".1......." + new string('.', 18) + "..1......" + new string('.', 18);
+            fixture.Type(hidden);
+            Assert.Empty(fixture.Click("Step"));
+            Assert.Equal("1" + hidden.Substring(1), fixture.Values());
         }
 
         [Fact]
@@ -86,6 +93,10 @@ namespace SudokuSolver.Tests
             // the last cell of the bottom row sees every digit, while the first cell has candidates
             fixture.Type("........9" + new string('.', 63) + "12345678.");
 
+            Assert.Equal(new[] { "Sudoku Grid is unsolvable!\n" }, fixture.Click("Solve").ToArray());
+
+            // the first cell sees every digit before any guess is made
+            fixture.Type(".23456789" + "1" + new string('.', 71));
             Assert.Equal(new[] { "Sudoku Grid is unsolvable!\n" }, fixture.Click("Solve").ToArray());
         }
 

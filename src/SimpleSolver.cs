@@ -376,7 +376,7 @@ namespace SudokuSolver
 				}
 			}
 			
-			// a new guess (snapshot has been taken before); a cell without any candidate
+			// every guess, the first after a new snapshot too: a cell without any candidate
 			// leaves the grid unsolvable at once
 			{
 				// take the next candidate

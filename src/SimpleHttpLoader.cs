@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Net;
 using System.IO;
 using System.Text;
@@ -242,12 +243,12 @@ namespace SudokuSolver
                     // that does not parse leaves the board untouched.
                     if (found)
                     {
-                        sudokuGrid.SetValueAt(row, col, string.Empty, System.Drawing.Color.FromArgb(255, 255, 255));
+                        sudokuGrid.SetValueAt(row, col, string.Empty, Color.White);
                         sudokuGrid.ClearCandidates(row, col);
                     }
                     if (sudokus.ContainsKey(orig.ToString()))
                     {
-                        sudokuGrid.SetValueAt(row, col, (string)sudokus[orig.ToString()], System.Drawing.Color.FromArgb(255, 255, 255));
+                        sudokuGrid.SetValueAt(row, col, (string)sudokus[orig.ToString()], Color.White);
                     }
                 }
             }

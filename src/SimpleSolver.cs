@@ -403,7 +403,7 @@ namespace SudokuSolver
 					sudokuGrid.SetValueAt(alternativeRow,
                                           alternativeCol,
                                           string.Empty,
-                                          Color.FromArgb(255,255,255));
+                                          Color.White);
 					
 					// reset GUI and solution algorithm
 					Reset();
@@ -1039,7 +1039,7 @@ namespace SudokuSolver
 		protected void SetCellSolution(int myrow, int mycol, string myval)
 		{
 			// set solved color
-			sudokuGrid.SetValueAt(myrow, mycol, myval,Color.FromArgb(144,238,144));
+			sudokuGrid.SetValueAt(myrow, mycol, myval,Color.LightGreen);
 			sudokuGrid.ClearCandidates(myrow, mycol);
 			
 			// recalc all candidates since this solution value might effect

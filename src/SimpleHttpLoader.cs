@@ -66,9 +66,9 @@ namespace SudokuSolver
 
         public void LoadGame()
         {
-            string mValueOfDay = sudokuGrid.GameDate.Day.ToString();
-            string mValueOfMonth = sudokuGrid.GameDate.Month.ToString();
-            string mValueOfYear = sudokuGrid.GameDate.Year.ToString();
+            string day = sudokuGrid.GameDate.Day.ToString();
+            string month = sudokuGrid.GameDate.Month.ToString();
+            string year = sudokuGrid.GameDate.Year.ToString();
 
             // If GameLevel is not one of the three mapped names, level is null and the Equals call
             // below throws.
@@ -80,26 +80,26 @@ namespace SudokuSolver
             if (sudokuGrid.GameDate.CompareTo(DateTime.Now) > 0)
             {
                 sudokuGrid.GameDate = DateTime.Now;
-                mValueOfDay = sudokuGrid.GameDate.Day.ToString();
-                mValueOfMonth = sudokuGrid.GameDate.Month.ToString();
-                mValueOfYear = sudokuGrid.GameDate.Year.ToString();
+                day = sudokuGrid.GameDate.Day.ToString();
+                month = sudokuGrid.GameDate.Month.ToString();
+                year = sudokuGrid.GameDate.Year.ToString();
             }
 
             // A download happens only when the level or the date differs from the last successful
             // load. After Reset the next call always fetches.
             if (!level.Equals(lastLevel) ||
-                !mValueOfDay.Equals(lastDay) ||
-                !mValueOfMonth.Equals(lastMonth) ||
-                !mValueOfYear.Equals(lastYear))
+                !day.Equals(lastDay) ||
+                !month.Equals(lastMonth) ||
+                !year.Equals(lastYear))
             {
                 // Date parts are sent unpadded, so 5 March gives month=3 and day=5.
                 string url = gameServerBaseUri +
                     "/cgi-bin/sudoku/sudoku_kd_app_relaunch.pl?" +
                     "action=" + game_cmd +
                     "&kd_nr=" + clientId +
-                    "&year=" + mValueOfYear +
-                    "&month=" + mValueOfMonth +
-                    "&day=" + mValueOfDay +
+                    "&year=" + year +
+                    "&month=" + month +
+                    "&day=" + day +
                     "&level=-c+" + level;
                 // Only a WebException is caught here, so any other failure propagates to the
                 // caller.
@@ -117,9 +117,9 @@ namespace SudokuSolver
                             // The last level and date are remembered only after a parse succeeds,
                             // so a failed parse is retried on the next call.
                             lastLevel = level;
-                            lastDay = mValueOfDay;
-                            lastMonth = mValueOfMonth;
-                            lastYear = mValueOfYear;
+                            lastDay = day;
+                            lastMonth = month;
+                            lastYear = year;
                         }
                         else
                         {

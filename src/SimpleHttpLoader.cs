@@ -202,7 +202,7 @@ namespace SudokuSolver
         {
             // Keys are the field numbers as strings, such as "12", and values are the given
             // digits.
-            Hashtable sudokus = new Hashtable();
+            Hashtable fieldValues = new Hashtable();
             bool found = false;
             string html = reader.ReadToEnd();
 
@@ -225,20 +225,20 @@ namespace SudokuSolver
                 string fieldId = m.Groups[1].Value;
                 string fieldVal = m.Groups[2].Value;
 
-                sudokus[fieldId] = fieldVal;
+                fieldValues[fieldId] = fieldVal;
                 found = true;
             }
 
             // load game to sudoku grid
-            int orig = 0;
+            int fieldNumber = 0;
             // The field number runs from 1 to 81 across each row in turn, so row 1, col 2 gives
             // 1*9+2+1 = 12.
             for (int row = 0; row < 9; row++)
             {
                 for (int col = 0; col < 9; col++)
                 {
-                    // sudokus are mapped from left to right, row by row
-                    orig++;
+                    // fields are numbered from left to right, row by row
+                    fieldNumber++;
                     // The grid is cleared only when at least one digit was found, so a response
                     // that does not parse leaves the board untouched.
                     if (found)
@@ -246,9 +246,9 @@ namespace SudokuSolver
                         sudokuGrid.SetValueAt(row, col, string.Empty, Color.White);
                         sudokuGrid.ClearCandidates(row, col);
                     }
-                    if (sudokus.ContainsKey(orig.ToString()))
+                    if (fieldValues.ContainsKey(fieldNumber.ToString()))
                     {
-                        sudokuGrid.SetValueAt(row, col, (string)sudokus[orig.ToString()], Color.White);
+                        sudokuGrid.SetValueAt(row, col, (string)fieldValues[fieldNumber.ToString()], Color.White);
                     }
                 }
             }

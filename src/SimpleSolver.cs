@@ -452,9 +452,9 @@ namespace SudokuSolver
 		/// <returns>true : solutions are ok, false : error in predefined cell values</returns>
 		protected bool IsGridConsistent()
 		{
-			ArrayList uniqueList01 = new ArrayList();
-			ArrayList uniqueList02 = new ArrayList();
-			ArrayList uniqueList03 = new ArrayList();
+			ArrayList boxValues = new ArrayList();
+			ArrayList colValues = new ArrayList();
+			ArrayList rowValues = new ArrayList();
 			// A cell is listed once even if it repeats a digit in its box, its row and its column.
 			// The first occurrence of a digit is never listed, only the later ones in scan order.
 			inconsistentCells.Clear();
@@ -471,7 +471,7 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
@@ -480,10 +480,10 @@ namespace SudokuSolver
 
 					// add value to the list if it is not empty and the same value does not exist already
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 02
 			for (int row = 0; row < 3; row ++)
@@ -493,17 +493,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 03
 			for (int row = 0; row < 3; row ++)
@@ -513,17 +513,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 04
 			for (int row = 3; row < 6; row ++)
@@ -533,17 +533,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 05
 			for (int row = 3; row < 6; row ++)
@@ -553,17 +553,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 
 			// check 3x3 matrix no. 06
 			for (int row = 3; row < 6; row ++)
@@ -573,17 +573,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 07
 			for (int row = 6; row < 9; row ++)
@@ -593,17 +593,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 08
 			for (int row = 6; row < 9; row ++)
@@ -613,17 +613,17 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
-			uniqueList01.Clear(); // clear list
+			boxValues.Clear(); // clear list
 			
 			// check 3x3 matrix no. 09
 			for (int row = 6; row < 9; row ++)
@@ -633,14 +633,14 @@ namespace SudokuSolver
 					string val = sudokuGrid.GetValueAt(row, col);
 
 					// check if value exists
-					if (uniqueList01.Contains(val) == true)
+					if (boxValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList01.Add(val);
+						boxValues.Add(val);
 				}
 			}
 			
@@ -651,20 +651,20 @@ namespace SudokuSolver
 			{
 				// The row and column lists are cleared per unit. The box list is cleared after
 				// each box.
-				uniqueList03.Clear();
+				rowValues.Clear();
 
 				for (int col = 0; col < 9; col ++)
 				{
 					string val = sudokuGrid.GetValueAt(row, col);
 					// check if value exists
-					if (uniqueList03.Contains(val) == true)
+					if (rowValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList03.Add(val);
+						rowValues.Add(val);
 				}
 			} // next row
 			
@@ -673,20 +673,20 @@ namespace SudokuSolver
 			// ------------
 			for (int col = 0; col < 9; col++)
 			{
-				uniqueList02.Clear();
+				colValues.Clear();
 
 				for (int row = 0; row < 9; row ++)
 				{
 					string val = sudokuGrid.GetValueAt(row, col);
 					// check if value exists
-					if (uniqueList02.Contains(val) == true)
+					if (colValues.Contains(val) == true)
 					{
 						string element = "(" + (row+1) + "," + (col+1) + ")";
 						if (inconsistentCells.Contains(element) == false)
 							inconsistentCells.Add(element);
 					}
 					else if (val.Equals(string.Empty) == false)
-						uniqueList02.Add(val);
+						colValues.Add(val);
 				}
 			} // next column
 			
